@@ -144,7 +144,16 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp
 
 			// Login happens inside this call, so UciConnectionFailedException can arise here
 			// before any adapter exists.
-			UcpConnection ucpConnection = createUcpConnection(ucpClientAdapter, ucpClientAdapter, loginId, password);
+			UcpConnection ucpConnection;
+			try
+			{
+				ucpConnection = createUcpConnection(ucpClientAdapter, ucpClientAdapter, loginId, password);
+			}
+			catch (de.cyteren.integration.uci.v21.client.UcpConnectionFailedException e)
+			{
+				// The Java failure is converted as in UciProxyConnectionRequestsAdapter.Open.
+				throw new UciConnectionFailedException(e.getCode(), e.getMessage(), e.getCause());
+			}
 			UcpServerAdapter ucpServerAdapter = new UcpServerAdapter(ucpConnection);
 
 			// Requests are wrapped in an exception adapter, and the server adapter gets the

@@ -16,8 +16,6 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
     using UciNotConnectedException = de.cyteren.integration.uci.net.v210.UciNotConnectedException;
     using UciConnectionFailedException = de.cyteren.integration.uci.net.v21.client.ucp.UciConnectionFailedException;
 
-    using java.util.function;
-    using java.util.stream;
     /// <summary>
     /// A utility class that converts data structures between .NET and Java.
     /// </summary>
