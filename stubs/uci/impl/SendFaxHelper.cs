@@ -39,10 +39,9 @@ namespace de.cyteren.integration.uci.v21.client.impl {
             faxId = string.IsNullOrEmpty(faxId) ? Guid.NewGuid().ToString() : faxId;
             // A connection that is not open fails here rather than in the background.
             ucpServerProvider.getUcpServer();
-            string id = faxId;
             Task.Run(() => {
                 try {
-                    Send(faxNumber, id, textFilename, pdfFilename, listener);
+                    Send(faxNumber, faxId, textFilename, pdfFilename, listener);
                 } catch (UcpException) {
                     // The listener has been told.
                 }
