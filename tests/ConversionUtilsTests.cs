@@ -39,6 +39,7 @@ namespace Tests {
 
             Assert.Equal(1500, date.getTime());
             Assert.Equal(time, ConversionUtils.ConvertDateToDateTime(date));
+            Assert.Equal(1500, ConversionUtils.ConvertDateTimeToDate(time.ToLocalTime()).getTime());
         }
 
         [Fact]

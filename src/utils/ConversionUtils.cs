@@ -136,8 +136,8 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
             ValidateUtils.NotNull(dateTime, "dateTime");
 
             // Integer division drops any sub-millisecond ticks, so a round trip loses precision
-            // below 1 ms. The Kind of dateTime is not consulted; its Ticks are taken as UTC.
-            return new Date((dateTime.Ticks - NANOS_1_1_1970) / 10_000L);
+            // below 1 ms. A local dateTime is moved to UTC first; other Ticks are taken as UTC.
+            return new Date(((dateTime.Kind == System.DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime).Ticks - NANOS_1_1_1970) / 10_000L);
         }
 
         /// <summary>
@@ -251,7 +251,8 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
         /// <exception cref="ArgumentException"> if the value cannot be converted to a valid .NET value. </exception>
         public static object ConvertValueToNet(object value)
         {
-            if (value is string)
+            // A null value, which a Java map may hold, stays null.
+            if (value == null || value is string)
             {
 
                 return value;
@@ -293,8 +294,6 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
             else
             {
 
-                // A null value reaches this branch, and value.GetType() then throws
-                // NullReferenceException instead of ArgumentException.
                 throw new System.ArgumentException("The Java type " + value.GetType().Name + " cannot be converted in a .NET type.", "value");
             }
         }
@@ -308,7 +307,8 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
         /// <exception cref="ArgumentException"> if the value cannot be converted to a valid Java value. </exception>
         public static object ConvertValueToJava(object value)
         {
-            if (value is string)
+            // A null value in a dictionary is stored as null in the Java map.
+            if (value == null || value is string)
             {
 
                 return value;
@@ -346,8 +346,6 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
             else
             {
 
-                // A null value also ends up here and fails on GetType(), so null values inside a
-                // dictionary cannot be converted.
                 throw new System.ArgumentException("The .NET type " + value.GetType().Name + " cannot be converted in a Java type.", "value");
             }
         }
