@@ -23,11 +23,10 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
     {
 
         /// <summary>
-        /// Despite its name this holds .NET ticks (100 ns units) at the Unix epoch, not
-        /// nanoseconds. Both date conversions add or subtract it to move between Java epoch
-        /// milliseconds and DateTime ticks.
+        /// .NET ticks (100 ns units) at the Unix epoch. Both date conversions add or subtract it
+        /// to move between Java epoch milliseconds and DateTime ticks.
         /// </summary>
-        private static readonly long NANOS_1_1_1970 = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).Ticks;
+        private static readonly long TICKS_1_1_1970 = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).Ticks;
 
         /// <summary>
         /// Converts a HashMap to an IDictionary.
@@ -121,8 +120,8 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
             ValidateUtils.NotNull(date, "date");
 
             // One Java millisecond is 10,000 ticks, so getTime() of 1000 (one second after the
-            // epoch) gives NANOS_1_1_1970 + 10,000,000 ticks. The result is always marked UTC.
-            return new System.DateTime(NANOS_1_1_1970 + (10_000L * date.getTime()), System.DateTimeKind.Utc);
+            // epoch) gives TICKS_1_1_1970 + 10,000,000 ticks. The result is always marked UTC.
+            return new System.DateTime(TICKS_1_1_1970 + (System.TimeSpan.TicksPerMillisecond * date.getTime()), System.DateTimeKind.Utc);
         }
 
         /// <summary>
@@ -137,7 +136,7 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
 
             // Integer division drops any sub-millisecond ticks, so a round trip loses precision
             // below 1 ms. A local dateTime is moved to UTC first; other Ticks are taken as UTC.
-            return new Date(((dateTime.Kind == System.DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime).Ticks - NANOS_1_1_1970) / 10_000L);
+            return new Date(((dateTime.Kind == System.DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime).Ticks - TICKS_1_1_1970) / System.TimeSpan.TicksPerMillisecond);
         }
 
         /// <summary>
@@ -213,9 +212,9 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
             ValidateUtils.NotNull(list, "list");
 
             List outList = new ArrayList(list.Count);
-            foreach (string dictionary in list)
+            foreach (string element in list)
             {
-                outList.add(dictionary);
+                outList.add(element);
             }
 
             return outList;
