@@ -1,8 +1,6 @@
 namespace de.cyteren.integration.uci.net.v21.client.ucp
 {
 
-	using utils = de.cyteren.integration.uci.net.v21.client.ucp.utils;
-
 	using UciClientRequests = de.cyteren.integration.uci.net.v210.requests.UciClientRequests;
 	using UciCommunicationCallRequests = de.cyteren.integration.uci.net.v210.requests.UciCommunicationCallRequests;
 	using UciCommunicationCallListRequests = de.cyteren.integration.uci.net.v210.requests.UciCommunicationCallListRequests;
