@@ -31,34 +31,29 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp {
         /// listener never holds the Java event object.
         /// </summary>
         public void onCompletion(FiletransferCompletedEvent fce) {
-            FiletransferEvent fileTransferEvent = CreateFiletransferEvent(fce.getFile());
-            listener.OnCompletion(fileTransferEvent);
+            listener.OnCompletion(CreateFiletransferEvent(fce.getFile()));
         }
 
         /// <summary>
         /// Both namespaces define a FiletransferFailedEvent, hence the fully qualified names.
         /// </summary>
         public void onFailure(de.cyteren.com.rpc.services.filetransfer.agent.FiletransferFailedEvent ffe) {
-            de.cyteren.integration.uci.net.v210.filetransfer.FiletransferFailedEvent fileTransferFailedEvent = CreateFiletransferFailedEvent(ffe);
-            listener.OnFailure(fileTransferFailedEvent);
+            listener.OnFailure(CreateFiletransferFailedEvent(ffe));
         }
 
         public void onProgress(FiletransferProgressEvent fpe) {
-            FiletransferEvent fileTransferEvent = CreateFiletransferEvent(fpe.getFile());
-            listener.OnProgress(fileTransferEvent);
+            listener.OnProgress(CreateFiletransferEvent(fpe.getFile()));
         }
 
         public void onStart(FiletransferStartedEvent fse) {
-            FiletransferEvent fileTransferEvent = CreateFiletransferEvent(fse.getFile());
-            listener.OnStart(fileTransferEvent);
+            listener.OnStart(CreateFiletransferEvent(fse.getFile()));
         }
 
         private FiletransferEvent CreateFiletransferEvent(OutgoingFile file) {
             // The argument order must match the FiletransferInfo constructor: description,
             // filename, MIME type, bytes sent, file size, progress.
             FiletransferInfo fileTransferInfo = new FiletransferInfo(file.getDescription(), file.getFilename(), file.getMimeType(), file.getSendBytes(), file.getFilesize(), file.getProgress());
-            FiletransferEvent fileTransferEvent = new FiletransferEvent(fileTransferInfo);
-            return fileTransferEvent;
+            return new FiletransferEvent(fileTransferInfo);
         }
 
         private de.cyteren.integration.uci.net.v210.filetransfer.FiletransferFailedEvent CreateFiletransferFailedEvent(de.cyteren.com.rpc.services.filetransfer.agent.FiletransferFailedEvent javaFailedEvent) {
@@ -66,13 +61,12 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp {
             FiletransferInfo filetransferInfo = new FiletransferInfo(file.getDescription(), file.getFilename(), file.getMimeType(), file.getSendBytes(), file.getFilesize(), file.getProgress());
             // The reason's message becomes the exception message, and the reason itself becomes
             // the inner exception.
-            Exception t = javaFailedEvent.getReasonThrowable();
+            Exception reason = javaFailedEvent.getReasonThrowable();
             // Logged before conversion so the Java-side cause is recorded even if the listener
             // drops the event.
-            ConversionUtils.LogExceptionConversion(t, log);
-            FiletransferFailedException filetransferException = new FiletransferFailedException(javaFailedEvent.getReasonCode(), filetransferInfo, t.Message, t);
-            de.cyteren.integration.uci.net.v210.filetransfer.FiletransferFailedEvent fileTransferFailedEvent = new de.cyteren.integration.uci.net.v210.filetransfer.FiletransferFailedEvent(filetransferException);
-            return fileTransferFailedEvent;
+            ConversionUtils.LogExceptionConversion(reason, log);
+            FiletransferFailedException filetransferException = new FiletransferFailedException(javaFailedEvent.getReasonCode(), filetransferInfo, reason.Message, reason);
+            return new de.cyteren.integration.uci.net.v210.filetransfer.FiletransferFailedEvent(filetransferException);
         }
     }
 }

@@ -42,16 +42,14 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp {
         public void receiveCallState(Map callProperties) {
             // Call properties are converted from a Java Map to a .NET dictionary before the event
             // is raised, so handlers never see Java collections.
-            System.Collections.Generic.IDictionary<string, object> dict = ConversionUtils.ConvertMapToIDictionary(callProperties);
-            uciEvents.ReceiveCallState(dict);
+            uciEvents.ReceiveCallState(ConversionUtils.ConvertMapToIDictionary(callProperties));
         }
         #endregion
 
         #region UcpClientCommunicationFax
 
         public void receiveFaxState(Map faxProperties) {
-            System.Collections.Generic.IDictionary<string, object> dict = ConversionUtils.ConvertMapToIDictionary(faxProperties);
-            uciEvents.ReceiveFaxState(dict);
+            uciEvents.ReceiveFaxState(ConversionUtils.ConvertMapToIDictionary(faxProperties));
         }
 
         #endregion

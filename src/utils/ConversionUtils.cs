@@ -159,8 +159,7 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
                 // ConvertListToIListStr instead.
                 if (elem is Map)
                 {
-                    global::System.Collections.Generic.IDictionary<string, object> dictionary = ConvertMapToIDictionary((Map)elem);
-                    outList.Add(dictionary);
+                    outList.Add(ConvertMapToIDictionary((Map)elem));
                 }
                 else
                 {
@@ -234,8 +233,7 @@ namespace de.cyteren.integration.uci.net.v21.client.ucp.utils
             List outList = new ArrayList(list.Count);
             foreach (global::System.Collections.Generic.IDictionary<string, object> dictionary in list)
             {
-                Map map = ConvertIDictionaryToMap(dictionary);
-                outList.add(map);
+                outList.add(ConvertIDictionaryToMap(dictionary));
             }
 
             return outList;
